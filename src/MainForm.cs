@@ -585,12 +585,12 @@ namespace TelmeVia
 						
                     string args = "";
 						
-                    // Words after the last matched one are joined with no separator added to form
-                    // the argument. Example: with 4 words and the first 2 matched, i1 is 1, so
+                    // Words after the last matched one are joined with single spaces to form the
+                    // argument. Example: with 4 words and the first 2 matched, i1 is 1, so
                     // items 2 and 3 become the argument.
                     for (int i = i1 + 1; i < brokenCommand.Count; i++)
                     {
-                        args = args + brokenCommand[i];
+                        args = args + (args.Length > 0 ? " " : "") + brokenCommand[i];
                     }
                     doExecuteTreeNode(args);
                 }
@@ -607,10 +607,9 @@ namespace TelmeVia
                     ihathSlang _ihathSlang = (ihathSlang)itreeView.SelectedNode.Tag;
                     // An empty argument string runs the method with no arguments; otherwise the
                     // string goes to ExecuteWith.
-                    if (argumentString.Length == 0)
-                        iTextBox.Text = (_ihathSlang.Execute()).ToString();
-                    else
-                        iTextBox.Text = (_ihathSlang.ExecuteWith(argumentString)).ToString();
+                    object o = argumentString.Length == 0 ? _ihathSlang.Execute() : _ihathSlang.ExecuteWith(argumentString);
+                    if (o != null)
+                        iTextBox.Text = o.ToString();
                     iTextBox.Text = "done";
                 }
                 catch (Exception e1)
