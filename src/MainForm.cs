@@ -107,6 +107,7 @@ namespace TelmeVia
             this.iTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
                         | System.Windows.Forms.AnchorStyles.Left) 
                         | System.Windows.Forms.AnchorStyles.Right)));
+            this.iTextBox.AcceptsTab = true;
             this.iTextBox.AutoWordSelection = true;
             this.iTextBox.EnableAutoDragDrop = true;
             this.iTextBox.ImeMode = System.Windows.Forms.ImeMode.NoControl;

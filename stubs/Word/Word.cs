@@ -43,6 +43,7 @@ namespace Microsoft.Office.Interop.Word
         {
             get
             {
+                // throws while no document is open
                 Document lDocument = ActiveDocument;
                 return iSelection;
             }

@@ -15,11 +15,18 @@ namespace TelmeVia.Tests
     /// </summary>
     public class MainFormTests : IDisposable
     {
+        // the stored hotkey, put back after each test
+        static Properties.Settings iSettings = Properties.Settings.Default;
+        byte iHotkeyMod = iSettings.HotkeyMod;
+        char iHotkeyChar = iSettings.HotkeyChar;
         MainForm iForm = new MainForm();
 
         public void Dispose()
         {
             iForm.Dispose();
+            iSettings.HotkeyMod = iHotkeyMod;
+            iSettings.HotkeyChar = iHotkeyChar;
+            iSettings.Save();
         }
 
         #region Helpers
@@ -177,27 +184,15 @@ namespace TelmeVia.Tests
         [Fact]
         public void Start_ReplacesAnUnsetHotkeyWithCtrlQ_AndKeepsAStoredOne()
         {
-            Properties.Settings lSettings = Properties.Settings.Default;
-            byte lMod = lSettings.HotkeyMod;
-            char lChar = lSettings.HotkeyChar;
-            try
-            {
-                lSettings.HotkeyMod = 0;
-                new MainForm().Dispose();
-                Assert.Equal(2, lSettings.HotkeyMod);
-                Assert.Equal('Q', lSettings.HotkeyChar);
-                lSettings.HotkeyMod = 5;
-                lSettings.HotkeyChar = 'W';
-                new MainForm().Dispose();
-                Assert.Equal(5, lSettings.HotkeyMod);
-                Assert.Equal('W', lSettings.HotkeyChar);
-            }
-            finally
-            {
-                lSettings.HotkeyMod = lMod;
-                lSettings.HotkeyChar = lChar;
-                lSettings.Save();
-            }
+            iSettings.HotkeyMod = 0;
+            new MainForm().Dispose();
+            Assert.Equal(2, iSettings.HotkeyMod);
+            Assert.Equal('Q', iSettings.HotkeyChar);
+            iSettings.HotkeyMod = 5;
+            iSettings.HotkeyChar = 'W';
+            new MainForm().Dispose();
+            Assert.Equal(5, iSettings.HotkeyMod);
+            Assert.Equal('W', iSettings.HotkeyChar);
         }
 
         [Fact]
@@ -221,9 +216,6 @@ namespace TelmeVia.Tests
         [Fact]
         public void ShortcutMenuItem_ShowsTheStoredHotkey_SavesTheChosenOneOnOkOnly()
         {
-            Properties.Settings lSettings = Properties.Settings.Default;
-            byte lMod = lSettings.HotkeyMod;
-            char lChar = lSettings.HotkeyChar;
             ToolStripMenuItem lItem = (ToolStripMenuItem)Field(iForm, "iShortCutMenuItem");
             Action<FrmSpecifyShortcut> lChooseAltShiftW = d =>
             {
@@ -231,35 +223,26 @@ namespace TelmeVia.Tests
                     lBox.Checked = lBox.Text == "Alt" || lBox.Text == "Shift";
                 d.ShortcutInput1.Controls.OfType<ComboBox>().Single().SelectedItem = "W";
             };
-            try
+            iSettings.HotkeyMod = 2;
+            iSettings.HotkeyChar = 'Q';
+            Answer<FrmSpecifyShortcut>(d =>
             {
-                lSettings.HotkeyMod = 2;
-                lSettings.HotkeyChar = 'Q';
-                Answer<FrmSpecifyShortcut>(d =>
-                {
-                    Assert.Equal(2, d.ShortcutInput1.Win32Modifiers);
-                    Assert.Equal((byte)'Q', d.ShortcutInput1.CharCode);
-                    lChooseAltShiftW(d);
-                    ((Button)d.CancelButton).PerformClick();
-                });
-                lItem.PerformClick();
-                Assert.Equal(2, lSettings.HotkeyMod);
-                Assert.Equal('Q', lSettings.HotkeyChar);
-                Answer<FrmSpecifyShortcut>(d =>
-                {
-                    lChooseAltShiftW(d);
-                    ((Button)d.AcceptButton).PerformClick();
-                });
-                lItem.PerformClick();
-                Assert.Equal(5, lSettings.HotkeyMod);
-                Assert.Equal('W', lSettings.HotkeyChar);
-            }
-            finally
+                Assert.Equal(2, d.ShortcutInput1.Win32Modifiers);
+                Assert.Equal((byte)'Q', d.ShortcutInput1.CharCode);
+                lChooseAltShiftW(d);
+                ((Button)d.CancelButton).PerformClick();
+            });
+            lItem.PerformClick();
+            Assert.Equal(2, iSettings.HotkeyMod);
+            Assert.Equal('Q', iSettings.HotkeyChar);
+            Answer<FrmSpecifyShortcut>(d =>
             {
-                lSettings.HotkeyMod = lMod;
-                lSettings.HotkeyChar = lChar;
-                lSettings.Save();
-            }
+                lChooseAltShiftW(d);
+                ((Button)d.AcceptButton).PerformClick();
+            });
+            lItem.PerformClick();
+            Assert.Equal(5, iSettings.HotkeyMod);
+            Assert.Equal('W', iSettings.HotkeyChar);
         }
 
         [Fact]
