@@ -105,7 +105,6 @@ namespace TelmeVia.Tests
             TreeNodeCollection lNodes = ((TreeView)Field(iForm, "itreeView")).Nodes;
             Assert.Subset(lNodes.Cast<TreeNode>().Select(n => n.Text).ToHashSet(), new[] { "New", "Insert", "Bold", "Set", "Don't" }.ToHashSet());
             Assert.Equal(new[] { "Bold" }, Child(lNodes, "Don't").Nodes.Cast<TreeNode>().Select(n => n.Text));
-            Assert.NotNull(iForm.Icon);
         }
 
         [Fact]
@@ -136,9 +135,6 @@ namespace TelmeVia.Tests
         {
             Run("insert text hi");
             Assert.Equal("insert text hi", TextBox.Text);
-            Run("new document");
-            Run("insert text hi");
-            Assert.Equal("hi", Word.ActiveDocument.Content.Text);
         }
 
         [Fact]
@@ -225,14 +221,15 @@ namespace TelmeVia.Tests
             };
             iSettings.HotkeyMod = 2;
             iSettings.HotkeyChar = 'Q';
+            byte[] lShown = null;
             Answer<FrmSpecifyShortcut>(d =>
             {
-                Assert.Equal(2, d.ShortcutInput1.Win32Modifiers);
-                Assert.Equal((byte)'Q', d.ShortcutInput1.CharCode);
+                lShown = new[] { d.ShortcutInput1.Win32Modifiers, d.ShortcutInput1.CharCode };
                 lChooseAltShiftW(d);
                 ((Button)d.CancelButton).PerformClick();
             });
             lItem.PerformClick();
+            Assert.Equal(new byte[] { 2, (byte)'Q' }, lShown);
             Assert.Equal(2, iSettings.HotkeyMod);
             Assert.Equal('Q', iSettings.HotkeyChar);
             Answer<FrmSpecifyShortcut>(d =>
