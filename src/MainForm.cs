@@ -453,7 +453,7 @@ namespace TelmeVia
             {
                 // GetActiveObject attaches to an already running Word and throws when none is
                 // running; the catch leaves iApplication null so a new instance is started below.
-                iApplication = (Word.ApplicationClass)Marshal.GetActiveObject("Word.Application");
+                iApplication = (Word.Application)Marshal.GetActiveObject("Word.Application");
             }
             catch (Exception e)
             {
@@ -611,10 +611,12 @@ namespace TelmeVia
                     object o = argumentString.Length == 0 ? _ihathSlang.Execute() : _ihathSlang.ExecuteWith(argumentString);
                     if (o != null)
                         iTextBox.Text = o.ToString();
-                    iTextBox.Text = "done";
+                    else
+                        iTextBox.Text = "done";
                 }
                 catch (Exception e1)
                 {
+                    iTextBox.Text = (e1.InnerException ?? e1).Message;
                 }
             }
         
@@ -629,12 +631,13 @@ namespace TelmeVia
                     ihathSlang _ihathSlang = (ihathSlang)itreeView.SelectedNode.Tag;
                     object o = _ihathSlang.Execute();
                     if (o != null)
-                        iTextBox.Text = _ihathSlang.Execute().ToString();
+                        iTextBox.Text = o.ToString();
                     else
                         iTextBox.Text = "done";
                 }
                 catch (Exception e1)
                 {
+                    iTextBox.Text = (e1.InnerException ?? e1).Message;
                 }
             }            
         }
@@ -654,7 +657,7 @@ namespace TelmeVia
                 // first is off and can go negative, making Substring throw. Example: text "ins",
                 // caret 3, typed "ins" gives first 0 and s1 "".
                 int first = iTextBox.SelectionStart - typed.Length;
-                int last = iTextBox.SelectionStart + typed.Length;
+                int last = iTextBox.SelectionStart;
                 // last is clamped so Substring never reads past the end of the text.
                 if (last >= iTextBox.Text.Length)
                 {
@@ -794,12 +797,14 @@ namespace TelmeVia
             }
             else
             {
-                // KeyValue is a virtual-key code, not a character: 48–57 are the digit keys and
-                // 65–90 the letter keys. Keys outside the kept bands count as non-typing keys that
-                // accept or close the list.
-                if (e.KeyValue < 48 || (e.KeyValue >= 58 && e.KeyValue <= 64) || (e.KeyValue >= 91 && e.KeyValue <= 96) || e.KeyValue > 122)
+                // KeyCode is a virtual-key code without the modifiers (Mono's KeyValue keeps them),
+                // not a character: 48–57 are the digit keys and 65–90 the letter keys. Keys outside
+                // the kept bands count as non-typing keys that accept or close the list; Shift,
+                // Ctrl and Alt pressed alone leave it open.
+                int lKeyCode = (int)e.KeyCode;
+                if (lKeyCode < 48 || (lKeyCode >= 58 && lKeyCode <= 64) || lKeyCode > 90)
                 {
-                    if (iAutoComplete.Visible)
+                    if (iAutoComplete.Visible && e.KeyCode != Keys.ShiftKey && e.KeyCode != Keys.ControlKey && e.KeyCode != Keys.Menu)
                     {
                         // Return, Tab and Space with a modifier accept the highlighted item, since
                         // plain Space is handled above; any other non-typing key just closes the
@@ -821,7 +826,7 @@ namespace TelmeVia
                     {
                         // Letter keys give uppercase codes regardless of Shift, which is why the
                         // prefix check lowercases both sides.
-                        char z = (char)e.KeyValue;
+                        char z = (char)lKeyCode;
                         typed = typed + z;
                         wordMatched = false;
                         for (int i = 0; i < iAutoComplete.Items.Count; i++)
@@ -1114,10 +1119,11 @@ namespace TelmeVia
             {
                 // Uses the same id as initializeHotKey and doClose, taken from the form type's
                 // hash, which stays the same within a process.
+                UnregisterHotKey(this.Handle, this.GetType().GetHashCode());
                 bool llblnReturn = RegisterHotKey(this.Handle, this.GetType().GetHashCode(), frmHotKeyPressed.ShortcutInput1.Win32Modifiers,
                     frmHotKeyPressed.ShortcutInput1.CharCode);
                 // Settings are saved only when registration succeeds, so a rejected combination
-                // leaves the stored hotkey unchanged.
+                // leaves the stored hotkey unchanged and registers it again.
                 if (llblnReturn)
                 {
                     Properties.Settings.Default.HotkeyMod = frmHotKeyPressed.ShortcutInput1.Win32Modifiers;
@@ -1125,6 +1131,8 @@ namespace TelmeVia
 
                     Properties.Settings.Default.Save();
                 }
+                else
+                    initializeHotKey();
             }
 
         }

@@ -131,10 +131,10 @@ namespace TelmeVia.Tests
         }
 
         [Fact]
-        public void CommandBeforeAnyDocument_IsRefusedAndStaysInTheBox()
+        public void CommandBeforeAnyDocument_IsRefusedWithWordsMessage()
         {
             Run("insert text hi");
-            Assert.Equal("insert text hi", TextBox.Text);
+            Assert.Equal("This command is not available because no document is open.", TextBox.Text);
         }
 
         [Fact]
@@ -147,6 +147,13 @@ namespace TelmeVia.Tests
             ((ToolStripMenuItem)Field(iForm, "Execute")).PerformClick();
             Assert.Equal("\r", Word.ActiveDocument.Content.Text);
             Assert.Equal("done", TextBox.Text);
+            // a command that returns a value runs once and shows that value
+            int lRuns = 0;
+            Func<int> lCount = () => ++lRuns;
+            lTree.SelectedNode.Tag = new ihathSlang(lCount.Target, lCount.Method);
+            ((ToolStripMenuItem)Field(iForm, "Execute")).PerformClick();
+            Assert.Equal(1, lRuns);
+            Assert.Equal("1", TextBox.Text);
         }
 
         [Fact]
