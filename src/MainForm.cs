@@ -235,28 +235,28 @@ namespace TelmeVia
 			// HotkeyMod is passed straight as RegisterHotKey's fsModifiers, so it holds Win32 MOD_
 			// flags, where 2 is MOD_CONTROL. The char is cast to a virtual-key code, which matches
 			// only for uppercase letters and digits.
-			byte loThotkeyMod = 0;
-			char loThotkeyChar = '0';
-			loThotkeyMod =  Properties.Settings.Default.HotkeyMod;
-			loThotkeyChar = Properties.Settings.Default.HotkeyChar;
+			byte lHotkeyMod = 0;
+			char lHotkeyChar = '0';
+			lHotkeyMod =  Properties.Settings.Default.HotkeyMod;
+			lHotkeyChar = Properties.Settings.Default.HotkeyChar;
 
 			// 0 or '0' count as unset and are replaced by Ctrl+Q, which is also written back to
 			// the settings.
-			if(loThotkeyMod == 0 || loThotkeyChar == '0')
+			if(lHotkeyMod == 0 || lHotkeyChar == '0')
 			{
 				//Default to CTRL + Q
-				loThotkeyMod = 2;
-				loThotkeyChar = 'Q'; 
+				lHotkeyMod = 2;
+				lHotkeyChar = 'Q'; 
 
 				//Save the default key
 
-				Properties.Settings.Default.HotkeyMod = loThotkeyMod;
-				Properties.Settings.Default.HotkeyChar = loThotkeyChar;
+				Properties.Settings.Default.HotkeyMod = lHotkeyMod;
+				Properties.Settings.Default.HotkeyChar = lHotkeyChar;
 				Properties.Settings.Default.Save();
 			}
 
 			//Set the hot key
-			RegisterHotKey(this.Handle, this.GetType().GetHashCode(), loThotkeyMod, (byte)loThotkeyChar);
+			RegisterHotKey(this.Handle, this.GetType().GetHashCode(), lHotkeyMod, (byte)lHotkeyChar);
 		}
 		#endregion
 
@@ -434,16 +434,16 @@ namespace TelmeVia
         public static void test1()
         {
             object[] args = new object[0];
-            Word.ApplicationClass iWord;
-            iWord = new Word.ApplicationClass();
-            Word.Application iApp = iWord.Application;
-            iApp.ToString();
+            Word.ApplicationClass lWord;
+            lWord = new Word.ApplicationClass();
+            Word.Application lApp = lWord.Application;
+            lApp.ToString();
 
-            System.Type neh = iApp.GetType();
-            System.Reflection.MethodInfo meh = neh.GetMethod("ToString");
-            object boo = meh.Invoke(iApp, args);
+            System.Type lType = lApp.GetType();
+            System.Reflection.MethodInfo lMethod = lType.GetMethod("ToString");
+            object lResult = lMethod.Invoke(lApp, args);
 
-            boo.ToString();
+            lResult.ToString();
         }
         
         private void InitializeWordSense()
@@ -544,7 +544,7 @@ namespace TelmeVia
                 TreeNode selectedNode = null;
                 // Holds the index of the last word that matched a node; everything after it is
                 // argument text.
-                int i1 = brokenCommand.Count;
+                int lLastMatch = brokenCommand.Count;
 					
                 // loop in
                 for (int i = 0; i < brokenCommand.Count; i++)
@@ -552,17 +552,17 @@ namespace TelmeVia
                     if (brokenCommand[i].ToString().Trim().Length > 0)
                     {
                         // look for node with text = this
-                        TreeNode tnode1 = null;
+                        TreeNode tnode = null;
                         foreach (TreeNode n in coll)
                         {
                             if (n.Text.Equals(brokenCommand[i].ToString(), StringComparison.CurrentCultureIgnoreCase))
                             {
-                                tnode1 = n;
+                                tnode = n;
                             }
                         }
                         // The walk stops at the first word with no matching child; the words
                         // matched so far pick the node.
-                        if (tnode1 == null)
+                        if (tnode == null)
                         {
                             // result is not complete
                             break;
@@ -570,8 +570,8 @@ namespace TelmeVia
                         else
                         {
                             // still adding
-                            i1 = i;
-                            selectedNode = tnode1;
+                            lLastMatch = i;
+                            selectedNode = tnode;
                             coll = selectedNode.Nodes;
                         }
                     }
@@ -587,9 +587,9 @@ namespace TelmeVia
                     string args = "";
 						
                     // Words after the last matched one are joined with single spaces to form the
-                    // argument. Example: with 4 words and the first 2 matched, i1 is 1, so
-                    // items 2 and 3 become the argument.
-                    for (int i = i1 + 1; i < brokenCommand.Count; i++)
+                    // argument. Example: with 4 words and the first 2 matched, lLastMatch is 1,
+                    // so items 2 and 3 become the argument.
+                    for (int i = lLastMatch + 1; i < brokenCommand.Count; i++)
                     {
                         args = args + (args.Length > 0 ? " " : "") + brokenCommand[i];
                     }
@@ -909,9 +909,9 @@ namespace TelmeVia
                     c = lTemp[0];
                     lLastWord = lLastWord + c;
                 }
-                char[] elhLastWord = lLastWord.ToCharArray();
-                Array.Reverse(elhLastWord);
-                lLastWord = new string(elhLastWord);
+                char[] lChars = lLastWord.ToCharArray();
+                Array.Reverse(lChars);
+                lLastWord = new string(lChars);
             }
             return lLastWord.Trim();
         }
@@ -1120,11 +1120,11 @@ namespace TelmeVia
                 // Uses the same id as initializeHotKey and doClose, taken from the form type's
                 // hash, which stays the same within a process.
                 UnregisterHotKey(this.Handle, this.GetType().GetHashCode());
-                bool llblnReturn = RegisterHotKey(this.Handle, this.GetType().GetHashCode(), frmHotKeyPressed.ShortcutInput1.Win32Modifiers,
+                bool lRegistered = RegisterHotKey(this.Handle, this.GetType().GetHashCode(), frmHotKeyPressed.ShortcutInput1.Win32Modifiers,
                     frmHotKeyPressed.ShortcutInput1.CharCode);
                 // Settings are saved only when registration succeeds, so a rejected combination
                 // leaves the stored hotkey unchanged and registers it again.
-                if (llblnReturn)
+                if (lRegistered)
                 {
                     Properties.Settings.Default.HotkeyMod = frmHotKeyPressed.ShortcutInput1.Win32Modifiers;
                     Properties.Settings.Default.HotkeyChar = (char)frmHotKeyPressed.ShortcutInput1.CharCode;
