@@ -298,7 +298,7 @@ namespace TelmeVia
                     separators.Add("!");
                     separators.Add("-");
                     
-                    // Uses the same separators as doExecute and getLastWordList, so typed commands
+                    // Uses the same separators as doExecute and getWordList, so typed commands
                     // break into the same words as method names; change all three together.
                     brokenCommand = ihathNormalizer.sentencesplit(separators, method.Name);
                     
@@ -757,7 +757,7 @@ namespace TelmeVia
                 nameSpaceNode = null;
                 foundNode = false;
                 lwholeCommand = lwholeCommand.Trim();
-                getLastWordList();
+                getWordList();
                 currentPath = "";
                 searchTree(itreeView.Nodes, iTextBox.Text, true);
                 if (nameSpaceNode != null)
@@ -857,7 +857,7 @@ namespace TelmeVia
 			
             // find in treeview and get all nodes
             ArrayList brokenCommand = new ArrayList();
-            brokenCommand = getLastWordList();
+            brokenCommand = getWordList();
             ArrayList result = new ArrayList();
             if (brokenCommand.Count > 0)
             {
@@ -917,9 +917,9 @@ namespace TelmeVia
         }
         
         /// <summary>
-        /// Splits the whole trimmed text, not only the last word.
+        /// Splits the whole trimmed text into words.
         /// </summary>
-        private ArrayList getLastWordList()
+        private ArrayList getWordList()
         {
             // check for normalized existence first
             // and normalize
