@@ -67,8 +67,6 @@ namespace TelmeVia
         public MainForm()
         {
             InitializeComponent();
-            // Must run before BuildTree, which calls iApplication.GetType() and throws if
-            // iApplication is null.
             InitializeWordSense();
             BuildTree();
             // Uses this.Handle; reading Handle creates the window if it does not exist yet.
@@ -278,13 +276,9 @@ namespace TelmeVia
             
             // get all the methods
             System.Reflection.MethodInfo[] methods = iGlue.GetType().GetMethods();
-            List<MethodInfo> sortedMethods = new List<MethodInfo>();
             
             foreach (MethodInfo method in methods)
             {
-                int ln = method.GetCustomAttributes().Count();
-                object[] os = method.GetCustomAttributes(typeof(DefaultValueAttribute), true);
-                object[]os2 = method.GetCustomAttributes(typeof(NegatableAttribute), true);
                 // GetMethods also returns inherited public Object members such as ToString,
                 // GetType and Equals, and these pass this filter as commands too. At most one
                 // parameter, because a node carries either no argument or one.
@@ -335,7 +329,6 @@ namespace TelmeVia
                                     // that reached it first, and GetMethods gives no fixed order.
                                     tnode = new TreeNode(brokenCommand[i].ToString());
                                     ihathSlang _ihathSlang = new ihathSlang(iGlue, method);
-                                    object o = iApplication.GetType();
                                     tnode.Tag = _ihathSlang;
                                     lnode.Nodes.Add(tnode);
                                 }
@@ -382,7 +375,6 @@ namespace TelmeVia
                                     {
                                         tnode = new TreeNode(brokenCommand[i].ToString());
                                         ihathSlang _ihathSlang = new ihathSlang(iGlue, method);
-                                        object o = iApplication.GetType();
                                         tnode.Tag = _ihathSlang;
                                         lnode.Nodes.Add(tnode);
                                     }
@@ -455,7 +447,7 @@ namespace TelmeVia
                 // running; the catch leaves iApplication null so a new instance is started below.
                 iApplication = (Word.Application)Marshal.GetActiveObject("Word.Application");
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
             if (iApplication == null)
@@ -476,7 +468,7 @@ namespace TelmeVia
                     // _Startup can receive a null document.
                     iDoc = iApplication.ActiveDocument;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
             }
@@ -652,7 +644,6 @@ namespace TelmeVia
         {
             if (wordMatched)
             {
-                int spos = iTextBox.SelectionStart;
                 // Precondition: typed must equal the characters just before the caret. Otherwise
                 // first is off and can go negative, making Substring throw. Example: text "ins",
                 // caret 3, typed "ins" gives first 0 and s1 "".
@@ -752,12 +743,9 @@ namespace TelmeVia
             else if (e.KeyCode == Keys.D9)
             {
                 // namespace
-                string lwholeCommand = iTextBox.Text;
                 // searchTree reads and writes these fields, so they are reset before each search.
                 nameSpaceNode = null;
                 foundNode = false;
-                lwholeCommand = lwholeCommand.Trim();
-                getWordList();
                 currentPath = "";
                 searchTree(itreeView.Nodes, iTextBox.Text, true);
                 if (nameSpaceNode != null)
@@ -773,7 +761,6 @@ namespace TelmeVia
                         p.Y = p.Y + (int)Math.Ceiling(iTextBox.Font.GetHeight()) + 2;
                         p.X = p.X - 10;
                         iToolTip.Location = p;
-                        int lSize = iToolTip.Text.Length;
                         // Width is 6 px per character, capped at 300 px with 15 px of height per
                         // 50 characters. Example: 120 characters give 720, capped to 300, and 2
                         // rows, so height 30.
