@@ -243,7 +243,7 @@ namespace TelmeVia
 			if(lHotkeyMod == 0 || lHotkeyChar == '0')
 			{
 				//Default to CTRL + Q
-				lHotkeyMod = 2;
+				lHotkeyMod = ShortcutInput.MOD_CONTROL;
 				lHotkeyChar = 'Q'; 
 
 				//Save the default key
@@ -789,7 +789,7 @@ namespace TelmeVia
                 // the kept bands count as non-typing keys that accept or close the list; Shift,
                 // Ctrl and Alt pressed alone leave it open.
                 int lKeyCode = (int)e.KeyCode;
-                if (lKeyCode < 48 || (lKeyCode >= 58 && lKeyCode <= 64) || lKeyCode > 90)
+                if (lKeyCode < (int)Keys.D0 || (lKeyCode > (int)Keys.D9 && lKeyCode < (int)Keys.A) || lKeyCode > (int)Keys.Z)
                 {
                     if (iAutoComplete.Visible && e.KeyCode != Keys.ShiftKey && e.KeyCode != Keys.ControlKey && e.KeyCode != Keys.Menu)
                     {

@@ -18,7 +18,7 @@ namespace TelmeVia
 
         // Win32 MOD_ flags, as RegisterHotKey takes them
         const byte MOD_ALT = 1;
-        const byte MOD_CONTROL = 2;
+        internal const byte MOD_CONTROL = 2;
         const byte MOD_SHIFT = 4;
         const byte MOD_WIN = 8;
 
